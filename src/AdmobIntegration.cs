@@ -78,5 +78,9 @@ public class AdmobIntegration : MonoBehaviour {
         {
             RequestBanner();
         }
+        else
+        {
+            bannerView.Hide();
+        }
     }
 }

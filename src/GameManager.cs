@@ -308,6 +308,7 @@ public class GameManager : MonoBehaviour {
 		userTeamStatus.remainingBalls--;
 
 		updateInningStatus();
+		showAutoPlayInfo();
 	}
 
 	public void setPitchPointer()
@@ -431,7 +432,7 @@ public class GameManager : MonoBehaviour {
 			// Each win raises the playable score, which caps future targets in MatchMaker and
 			// lowers userBattingPlace: every 10 wins moves the place up by one.
 			_rmsManager.userGameData.userPlayableScore++;
-			// Only exactly 3 in a row unlocks; continuousWins is never reset here, so later wins
+			// Only exactly 3 in a row unlocks; only a loss resets continuousWins, so later wins
 			// add no more unlocks.
 			if(continuousWins == 3)
 			{
@@ -456,6 +457,7 @@ public class GameManager : MonoBehaviour {
 		else if(userTeamStatus.remainingBalls < 1)
 		{
 			userTeamStatus.matchStatus = GameManager.MatchStatus.MATCH_STATUS_USER_LOST;
+			continuousWins = 0;
 			soundValue = 0.1f;
 			if(currentGameState == GameState.GAME_STATE_AUTOPLAY_USERINNINGS)
 			{
@@ -472,6 +474,7 @@ public class GameManager : MonoBehaviour {
 		else if(userTeamStatus.wicketsFallen >= 10)
 		{
 			userTeamStatus.matchStatus = GameManager.MatchStatus.MATCH_STATUS_USER_LOST;
+			continuousWins = 0;
 			soundValue = 0.1f;
 			if(currentGameState == GameState.GAME_STATE_AUTOPLAY_USERINNINGS)
 			{

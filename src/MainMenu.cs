@@ -27,9 +27,20 @@ public class MainMenu : MonoBehaviour {
         helpMenuObj.SetActive(false);
     }
 
+    /// <summary>
+    /// Until the info screen has been seen, shows it instead of starting a match.
+    /// </summary>
     public void onStartGame()
     {
-        
+        if (!GameManager.getInstance()._rmsManager.userGameData.isGameLaunched)
+        {
+            startBtn.SetActive(false);
+            gameInfo.SetActive(true);
+        }
+        else
+        {
+            GameManager.getInstance().GetComponent<UIController>().onStartFromMainMenu();
+        }
     }
 
     /// <summary>

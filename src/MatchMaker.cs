@@ -94,9 +94,8 @@ public class MatchMaker : MonoBehaviour {
 		// Score range widens with team index. Example: teamId 5 of 15 gives min 100 + 5*150/15 =
 		// 150.
 		int minScore = minScoreMinTeam + (teamId * (minScoreMaxTeam - minScoreMinTeam)) / availableTeams.Length;
-		// Uses minScoreMaxTeam, not maxScoreMaxTeam, in the spread: teamId 5 gives max 150 +
-		// 5*100/15 = 183.
-		int maxScore = maxScoreMinTeam + (teamId * (maxScoreMaxTeam - minScoreMaxTeam)) / availableTeams.Length;
+		// Same for the maximum: teamId 5 gives max 150 + 5*200/15 = 216.
+		int maxScore = maxScoreMinTeam + (teamId * (maxScoreMaxTeam - maxScoreMinTeam)) / availableTeams.Length;
 		opponentTeamInfo.runsScored 	= Random.Range(minScore, maxScore);
 
 		// The user's target never exceeds their playable score or the opponent's total, and is
