@@ -77,6 +77,7 @@ public class AdmobIntegration : MonoBehaviour {
 		if(bannerView == null)
         {
             RequestBanner();
+            bannerView.Hide();
         }
         else
         {

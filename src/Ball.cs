@@ -68,7 +68,8 @@ public class Ball : MonoBehaviour {
         if (curPos.y < basePosition )
         {
             // On a bounce the ball rises again with 40% of its vertical speed, starting from the
-            // base.
+            // base; gravity takes the direction's sign so that it still pulls the ball down.
+            gravity *= ballDirection;
             ballDirection = 1;
             ballVelocity.y *= 0.4f;
             initialPosition.y = basePosition;

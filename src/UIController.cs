@@ -169,6 +169,7 @@ public class UIController : MonoBehaviour {
             hudLayer.SetActive(false);
             //hide scorebar
             GameManager.getInstance()._scoreBar.gameObject.SetActive(false);
+            setMenuState(MenuStates.MENU_STATE_MAINMENU);
         }
     }
 

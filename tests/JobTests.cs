@@ -70,6 +70,14 @@ public class JobTests : Play
 	{
 		startMatch();
 		GameManager.TeamStatus before = game.userTeamStatus;
+		until(() => game.ball.enabled && game.ball.updateTime < game.ball.getUpdateTime() && game.ball.transform.position.y > game.ball.basePosition);
+		float[] heights = new float[3];
+		for (int i = 0; i < 3; i++)
+		{
+			heights[i] = game.ball.transform.position.y;
+			scene.frames(1);
+		}
+		Assert.True(heights[2] - heights[1] < heights[1] - heights[0], "the bounced ball slows as it rises");
 		bat(0.675f);
 		until(() => scene.shown("flipboard") != null);
 		int runs = int.Parse(scene.shown("flipboard"));
@@ -156,6 +164,8 @@ public class JobTests : Play
 		scene.run("click continue");
 		until(() => scene.shown("autoPlayTap") != null);
 		Assert.Single(printed("ad: interstitial shown"));
+		new GameObject("ads").AddComponent<AdmobIntegration>().hideBannerAd();
+		Assert.Equal("ad: banner hidden", printed("ad:")[^1]);
 	}
 
 	[Fact]
@@ -170,6 +180,8 @@ public class JobTests : Play
 		scene.run("click yes");
 		Assert.Equal(("Start", null), (scene.shown("startBtn"), scene.shown("pauseBtn")));
 		scene.run("escape");
+		scene.run("escape");
+		Assert.Equal("Exit?", scene.shown("ExitConfirmation"));
 		scene.run("click yes");
 		Assert.True(Application.quitRequested);
 	}
