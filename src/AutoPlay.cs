@@ -22,7 +22,6 @@ public class AutoPlay : MonoBehaviour {
     public void showAutoPlayInfo()
     {
         gameObject.SetActive(true);
-        gameObject.SetActive(true);
         MatchMaker matchMaker = GameManager.getInstance().GetComponent<MatchMaker>();
 
         //play autoplay info

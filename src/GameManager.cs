@@ -373,10 +373,9 @@ public class GameManager : MonoBehaviour {
 	public void hitShot()
 	{
 		float angle 	= 45 * Mathf.Deg2Rad;
-		float timeDiff = currentTimeDiff;
 		// Linear map of timing error to shot speed: error 0 gives maxVelocity, error 0.1 gives
 		// minVelocity, 0.05 gives the midpoint (7.5 with 5..10).
-		float velocity = ((timeDiff - timeDiffOffset) / -timeDiffOffset) * (maxVelocity - minVelocity) + minVelocity;
+		float velocity = ((currentTimeDiff - timeDiffOffset) / -timeDiffOffset) * (maxVelocity - minVelocity) + minVelocity;
 
 		// Equal x and y components give the 45 degree launch angle.
 		Vector2 velocityVec = new Vector2(velocity * Mathf.Sin(angle), velocity * Mathf.Sin(angle));

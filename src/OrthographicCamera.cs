@@ -18,7 +18,7 @@ public class OrthographicCamera : MonoBehaviour
         float targetRatio = screenResolution.y / screenResolution.x;
 
         //current device's resolution
-        float currentRatio = (float)Screen.height / (float)Screen.width;
+        float currentRatio = (float)Screen.height / Screen.width;
 
         //scale the view size by the ratio difference
         float viewSize = vs / targetRatio * currentRatio;
