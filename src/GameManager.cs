@@ -436,8 +436,8 @@ public class GameManager : MonoBehaviour {
 			if(continuousWins == 3)
 			{
 				_rmsManager.userGameData.opponentsUnlocked++;
-				// Keeps the unlocked count within 4..15, the size of availableTeams in MatchMaker.
-				_rmsManager.userGameData.opponentsUnlocked = Mathf.Clamp(_rmsManager.userGameData.opponentsUnlocked, 4, 15);
+				// Keeps the unlocked count within 4 and the number of teams in MatchMaker.
+				_rmsManager.userGameData.opponentsUnlocked = Mathf.Clamp(_rmsManager.userGameData.opponentsUnlocked, 4, (int)MatchMaker.CricketTeam.TOTAL_TEAMS);
 			}
 			_rmsManager.userGameData.userBattingPlace = 10 - _rmsManager.userGameData.userPlayableScore/10;
 			_rmsManager.SaveData();
