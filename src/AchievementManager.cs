@@ -168,8 +168,8 @@ public class AchievementManager : MonoBehaviour
         {
             //set next achievment score
 
-            int runs = userRecords.total_runs_scored / 1000;
-            nextAchievementScore = (runs * 1000) + 1000;
+            int thousands = userRecords.total_runs_scored / 1000;
+            nextAchievementScore = (thousands * 1000) + 1000;
         }
     }
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sets the batting animation and holds the hit timing window.
+/// Sets the batting animation and holds the swing time.
 /// </summary>
 public class Batsman : MonoBehaviour {
 
@@ -11,7 +11,7 @@ public class Batsman : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-        // Perfect-shot window in seconds.
+        // Seconds from the start of the swing until the bat meets the ball.
         perfectFrameTime = 0.075f;
         _animator = GetComponent<Animator>();
 	}

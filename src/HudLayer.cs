@@ -108,16 +108,16 @@ public class HudLayer : MonoBehaviour {
 	{
 		gameObject.SetActive(true);
 		infoObj.SetActive(true);
-		MatchMaker _matchMaker = GameManager.getInstance().GetComponent<MatchMaker>();
-		opponentTeam = _matchMaker.getTeamName(_matchMaker.opponentTeam);
+		MatchMaker matchMaker = GameManager.getInstance().GetComponent<MatchMaker>();
+		opponentTeam = matchMaker.getTeamName(matchMaker.opponentTeam);
 		infoTextLabel.text = "You Vs "+opponentTeam;
 		opponentTeamNameLabel.text = opponentTeam;
-		int totalRuns = _matchMaker.getOpponentTeamInfo().runsScored;
-		opponentScoreLabel.text = " "+totalRuns +"/" + _matchMaker.getOpponentTeamInfo().wicketsFallen;
-		userTeamScoreLabel.text = "" + ((totalRuns + 1 - _matchMaker.getUserTargetScore())) + "/" + GameManager.getInstance().userTeamStatus.wicketsFallen;
+		int totalRuns = matchMaker.getOpponentTeamInfo().runsScored;
+		opponentScoreLabel.text = " "+totalRuns +"/" + matchMaker.getOpponentTeamInfo().wicketsFallen;
+		userTeamScoreLabel.text = "" + ((totalRuns + 1 - matchMaker.getUserTargetScore())) + "/" + GameManager.getInstance().userTeamStatus.wicketsFallen;
 		// remainingBalls is read from GameManager, so makeAMatch must run before this panel is
 		// shown.
-		userScoreLabel.text = "Hit "+_matchMaker.getUserTargetScore()+" Runs in " + GameManager.getInstance().userTeamStatus.remainingBalls +" To Make Your Team Win";
+		userScoreLabel.text = "Hit "+matchMaker.getUserTargetScore()+" Runs in " + GameManager.getInstance().userTeamStatus.remainingBalls +" To Make Your Team Win";
 		tapToContinue.SetActive(false);
 		userTeamScoreLabel.gameObject.SetActive(false);
 		userScoreLabel.gameObject.SetActive(false);

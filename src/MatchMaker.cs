@@ -103,10 +103,9 @@ public class MatchMaker : MonoBehaviour {
 		int maxTargetScore = Mathf.Min(userGameData.userPlayableScore, opponentTeamInfo.runsScored);
 		userTargetScore = Random.Range((int)(maxTargetScore*0.6f), maxTargetScore);
 
-		float avgBallsPerOver = Random.Range(6f, 20f);
-		// avgBallsPerOver is runs per over: target 60 at 10 runs per over gives 60/10*6 = 36
-		// balls.
-		userRequiredBalls = (int)(userTargetScore /avgBallsPerOver *6.0f);//make sure there is some extra time
+		float avgRunsPerOver = Random.Range(6f, 20f);
+		// Example: target 60 at 10 runs per over gives 60/10*6 = 36 balls.
+		userRequiredBalls = (int)(userTargetScore /avgRunsPerOver *6.0f);//make sure there is some extra time
 
 		Debug.Log("userTargetScore " + userTargetScore + " userRequiredBalls = " + userRequiredBalls + " userGameData.userPlayableScore  = " + userGameData.userPlayableScore );
 		GameManager.getInstance().setMatchStatus(userRequiredBalls, userTargetScore, opponentTeamInfo.runsScored);
