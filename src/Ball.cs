@@ -6,7 +6,7 @@ using UnityEngine;
 public class Ball : MonoBehaviour {
 
     public float updateTime;
-    private float updateTimer;
+    private float flightTime;
 
     public Vector2 ballVelocity;
     float gravity = 9.8f;
@@ -121,7 +121,7 @@ public class Ball : MonoBehaviour {
         }
 
         updateTime += (Time.deltaTime);
-        updateTimer += (Time.deltaTime);
+        flightTime += (Time.deltaTime);
     }
 
     //invoked form controller
@@ -145,7 +145,7 @@ public class Ball : MonoBehaviour {
         //reset values
         GameManager.getInstance().updateBallStatus();
 
-        updateTimer = 0;
+        flightTime = 0;
 
     }
 
@@ -178,9 +178,9 @@ public class Ball : MonoBehaviour {
     /// <summary>
     /// Returns the timer that bounces do not reset, i.e. time since the last reset.
     /// </summary>
-    public float getUpdateTime()
+    public float getFlightTime()
     {
-        return updateTimer;
+        return flightTime;
     }
 
     void OnCollisionEnter2D(Collision2D col)

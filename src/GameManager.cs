@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour {
 					// are ignored until resetGameManager.
 					if(ball.enabled && !isAnimationPlayed)
 					{
-						batsmanAnimStartTime = ball.getUpdateTime();
+						batsmanAnimStartTime = ball.getFlightTime();
 						// Timing error = tap time + swing time - arrival time. Example: tap at
 						// 0.60, swing 0.10, arrival 0.75 gives |-0.05| = 0.05, inside the 0.1
 						// window.
@@ -179,7 +179,7 @@ public class GameManager : MonoBehaviour {
 			{
 				if(ball.enabled && !isAnimationPlayed)
 				{
-					batsmanAnimStartTime = ball.getUpdateTime();
+					batsmanAnimStartTime = ball.getFlightTime();
 					currentTimeDiff = Mathf.Abs(batsmanAnimStartTime + batsman.getPerfectTime() - ballReachTimeToBatsman);
 					GetComponent<UIController>().hudLayer.GetComponent<HudLayer>().setTiming(batsmanAnimStartTime + batsman.getPerfectTime() - ballReachTimeToBatsman);
 					if(currentTimeDiff < timeDiffOffset)
@@ -203,7 +203,7 @@ public class GameManager : MonoBehaviour {
 
 			// For a good tap the swing is delayed until the remaining flight time drops below the
 			// swing duration, so the bat meets the ball.
-			if(ballReachTimeToBatsman - ball.getUpdateTime() < batsman.getPerfectTime() && canPlayAnimation && !isAnimationPlayed)
+			if(ballReachTimeToBatsman - ball.getFlightTime() < batsman.getPerfectTime() && canPlayAnimation && !isAnimationPlayed)
 			{
 				isAnimationPlayed = true;
 				canPlayAnimation = false;

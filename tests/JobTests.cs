@@ -70,7 +70,7 @@ public class JobTests : Play
 	{
 		startMatch();
 		GameManager.TeamStatus before = game.userTeamStatus;
-		until(() => game.ball.enabled && game.ball.updateTime < game.ball.getUpdateTime() && game.ball.transform.position.y > game.ball.basePosition);
+		until(() => game.ball.enabled && game.ball.updateTime < game.ball.getFlightTime() && game.ball.transform.position.y > game.ball.basePosition);
 		float[] heights = new float[3];
 		for (int i = 0; i < 3; i++)
 		{

@@ -59,7 +59,7 @@ public abstract class Play : IDisposable
 	/// </summary>
 	protected void bat(float at, string key = "space")
 	{
-		until(() => game.ball.enabled && game.getGameState() == State.GAME_STATE_UPDDATE_BOWLING_BALL && game.ball.getUpdateTime() >= at);
+		until(() => game.ball.enabled && game.getGameState() == State.GAME_STATE_UPDDATE_BOWLING_BALL && game.ball.getFlightTime() >= at);
 		scene.run(key);
 	}
 
